@@ -1,0 +1,13 @@
+namespace Selvevo.CharacterSystem
+{
+    /// <summary>
+    /// Used to represent the different ways of updating ALogicUpdateable-derived types. Ex. Internally you can raise a IUpdatable.UpdateLogic() every FixedUpdate or Update, or even WaitForSeconds before raising it.
+    /// </summary>
+    public enum LogicUpdateMode
+    {
+        /// <summary>
+        /// WaitForEndOfFrame and WaitForSeconds suggest coroutine-driven updates.
+        /// </summary>
+        None, NormalUpdate, PhysicsUpdate, WaitForEndOfFrame, WaitForSeconds
+    }
+}
