@@ -17,6 +17,21 @@ namespace Selvevo.Core
         /// </summary>
         public int NumDelegates => delegatesList.Count;
 
+        /// <summary>
+        /// Adds a listener once; adding it again does nothing.
+        /// </summary>
+        public void AddListener(TDelegate listener)
+        {
+            if (delegatesMap.Add(listener))
+                delegatesList.Add(listener);
+        }
+
+        public void RemoveListener(TDelegate listener)
+        {
+            if (delegatesMap.Remove(listener))
+                delegatesList.Remove(listener);
+        }
+
         public void Clear()
         {
             delegatesList.Clear();

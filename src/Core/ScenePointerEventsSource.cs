@@ -47,6 +47,7 @@ namespace Selvevo.Core
         [ContextMenu("Print Debug Info")]
         public void PrintDebugInfo()
         {
+            Debug.Log(string.Format("[{0}] pointer down listeners: {1}, drag listeners: {2}, up listeners: {3}", name, NumPointerDownListeners, NumPointerDragListeners, NumPointerUpListeners), this);
         }
 
         #endregion
