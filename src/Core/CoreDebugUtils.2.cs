@@ -63,14 +63,14 @@ namespace Selvevo.Core
         }
 
         /// <summary>
-        /// The +3 covers this method, GetStackMethodName and the StackFrame frame, so a skip of 0
-        /// names the method that called EmbedCallerMethodName.
+        /// The +2 covers GetStackMethodName and this method, so a skip of 0 names the method that
+        /// called EmbedCallerMethodName.
         /// </summary>
         public static object EmbedCallerMethodName(object msg, int numStackFramesSkipToCaller = 0)
         {
-            // we skip this stack frame and the one above so how many of these need to be skipped depends on each API design
-            // e.g. Debug.Log --> skip 2 frame to get the caller
-            string callerMethodName = GetStackMethodName(numStackFramesSkipToCaller + 3);
+            // we skip the GetStackMethodName frame and this one; how many more need to be skipped depends on each API design
+            // e.g. Log --> skip 1 frame to get its caller
+            string callerMethodName = GetStackMethodName(numStackFramesSkipToCaller + 2);
 
             // An empty or missing name leaves the message unchanged rather than prefixing ": ".
             if (!string.IsNullOrEmpty(callerMethodName))

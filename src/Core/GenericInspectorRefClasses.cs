@@ -118,7 +118,7 @@ namespace Selvevo.Core
         {
 
         }
-        public BoolReferenceValueOverride(GetterFunc<bool> getter, SetterFunc<bool> setter)
+        public BoolReferenceValueOverride(GetterFunc<bool> getter, SetterFunc<bool> setter = null)
         {
             this.ValueGetter = getter;
             this.ValueSetter = setter;
@@ -310,7 +310,7 @@ namespace Selvevo.Core
         {
 
         }
-        public Vector3ReferenceValueOverride(GetterFunc<Vector3> getter, SetterFunc<Vector3> setter)
+        public Vector3ReferenceValueOverride(GetterFunc<Vector3> getter, SetterFunc<Vector3> setter = null)
         {
             this.ValueGetter = getter;
             this.ValueSetter = setter;

@@ -119,7 +119,7 @@ namespace Selvevo.Extensions
         /// <param name="v"></param>
         /// <param name="newVector"></param>
         /// <param name="axesMask"></param>
-        public static void SetVectorByAxesMask(this Vector3 v, Vector3 newVector, Vector3 axesMask)
+        public static void SetVectorByAxesMask(this ref Vector3 v, Vector3 newVector, Vector3 axesMask)
         {
             v = v.TrimmedToAxesMask(Vector3.one - axesMask) + newVector.TrimmedToAxesMask(axesMask);
         }
