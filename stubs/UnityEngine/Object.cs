@@ -218,9 +218,13 @@ namespace UnityEngine
     public class ScriptableObject : Object
     {
         /// <summary>Sends Awake and OnEnable; Destroy sends OnDisable and OnDestroy.</summary>
-        public static T CreateInstance<T>() where T : ScriptableObject, new()
+        public static T CreateInstance<T>() where T : ScriptableObject, new() => Load(new T());
+
+        /// <summary>A copy with the original's field values, sent Awake and OnEnable as a loaded asset is.</summary>
+        public static T Instantiate<T>(T original) where T : ScriptableObject => Load((T)original.MemberwiseClone());
+
+        private static T Load<T>(T instance) where T : ScriptableObject
         {
-            T instance = new T();
             SendMessageTo(instance, "Awake");
             SendMessageTo(instance, "OnEnable");
             return instance;
