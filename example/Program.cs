@@ -13,14 +13,12 @@ public static class Program
     {
         Vector3 destination = new Vector3(6f, 0f, 4f);
 
-        if (args.Length >= 2)
+        if (args.Length > 0 && (args.Length != 2
+            || !float.TryParse(args[0], NumberStyles.Float, CultureInfo.InvariantCulture, out destination.x)
+            || !float.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out destination.z)))
         {
-            if (!float.TryParse(args[0], NumberStyles.Float, CultureInfo.InvariantCulture, out destination.x)
-                || !float.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out destination.z))
-            {
-                Console.WriteLine("usage: dotnet run --project example -- X Z (two numbers, the destination on the ground)");
-                return 1;
-            }
+            Console.WriteLine("usage: dotnet run --project example -- X Z (two numbers, the destination on the ground)");
+            return 1;
         }
 
         BuildGround();

@@ -58,6 +58,8 @@ namespace Selvevo.Tests
         [Fact]
         public void OverlappingBodiesChangeTheStateOnce()
         {
+            this.proxy.unityEvents.onTriggerEnter = new UnityEvent(); // not raised: unityEvents.enabled is off
+            this.proxy.unityEvents.onTriggerEnter.AddListener(() => this.events.Add("unity"));
             Collider first = AddBody("A", 0f), second = AddBody("B", 0.2f);
             RunFrames(1);
             Assert.Equal(2, this.query.NumTriggerCount);
