@@ -35,8 +35,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public override string ToString() => name + " (" + GetType().Name + ")";
-
         /// <summary>Calls the method of that name, private or public, declared anywhere in the target's class chain.</summary>
         internal static void SendMessageTo(object target, string methodName, params object[] args)
         {
@@ -211,8 +209,6 @@ namespace UnityEngine
             if (coroutine != null)
                 coroutine.m_Done = true;
         }
-
-        public static new void Destroy(Object obj) => Object.Destroy(obj);
     }
 
     public class ScriptableObject : Object

@@ -21,8 +21,6 @@ namespace UnityEngine
         public int value;
 
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
-
-        public static implicit operator int(LayerMask mask) => mask.value;
     }
 
     public struct Ray
@@ -179,13 +177,7 @@ namespace UnityEngine
         }
 
         /// <summary>An ignored pair neither collides nor sends trigger messages.</summary>
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-        {
-            if (ignore)
-                s_IgnoredPairs.Add(Pair(collider1, collider2));
-            else
-                s_IgnoredPairs.Remove(Pair(collider1, collider2));
-        }
+        public static void IgnoreCollision(Collider collider1, Collider collider2) => s_IgnoredPairs.Add(Pair(collider1, collider2));
 
         internal static void Reset()
         {
