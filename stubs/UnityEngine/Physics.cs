@@ -191,13 +191,15 @@ namespace UnityEngine
         /// </summary>
         internal static void Simulate(float deltaTime)
         {
+            Collider[] staticSolids = ActiveColliders().Where(c => !c.isTrigger && c.attachedRigidbody == null).ToArray();
+
             foreach (Rigidbody body in Application.s_GameObjects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()))
             {
                 body.Integrate(deltaTime);
 
                 foreach (Collider own in body.GetComponents<Collider>().Where(c => c.enabled && !c.isTrigger))
                 {
-                    foreach (Collider other in ActiveColliders().Where(c => !c.isTrigger && c.attachedRigidbody == null && !s_IgnoredPairs.Contains(Pair(own, c))))
+                    foreach (Collider other in staticSolids.Where(c => !s_IgnoredPairs.Contains(Pair(own, c))))
                     {
                         if (Penetration(own, other, out Vector3 direction, out float depth))
                         {
