@@ -123,6 +123,9 @@ namespace Selvevo.CharacterSystem
         private void OnEnable()
         {
             SyncEnableStateToCollider();
+
+            // Disabling the collider dropped its ignore-collision pairs, so they are applied again.
+            ApplyIgnoreCollidersList();
         }
 
         private void OnDisable()

@@ -74,7 +74,19 @@ namespace UnityEngine
 
     public abstract class Collider : Component
     {
-        public bool enabled = true;
+        private bool m_Enabled = true;
+
+        /// <summary>Disabling a collider drops its ignore-collision pairs, as the engine does.</summary>
+        public bool enabled
+        {
+            get => m_Enabled;
+            set
+            {
+                m_Enabled = value;
+                if (!value)
+                    Physics.s_IgnoredPairs.RemoveWhere(pair => pair.Item1 == this || pair.Item2 == this);
+            }
+        }
 
         public bool isTrigger;
 
@@ -157,7 +169,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        private static readonly HashSet<(Collider, Collider)> s_IgnoredPairs = new HashSet<(Collider, Collider)>();
+        internal static readonly HashSet<(Collider, Collider)> s_IgnoredPairs = new HashSet<(Collider, Collider)>();
         private static HashSet<(Collider, Collider)> s_TriggerPairs = new HashSet<(Collider, Collider)>();
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
