@@ -15,8 +15,8 @@ using Selvevo.CharacterSystem;
 public class UpdateablesController : MonoBehaviour
 {
     /// <summary>
-    /// Only components implementing IUpdateable are meant to go here; Init casts each one with
-    /// 'as', so any other component type becomes null before it reaches AddUpdateable.
+    /// Only components implementing IUpdateable are meant to go here; Init skips any other
+    /// component type, as it skips empty and destroyed slots.
     /// </summary>
     [AllowOnlyComponentOfType(typeof(IUpdateable))]
     public Component[] updateableComponents;
@@ -80,8 +80,8 @@ public class UpdateablesController : MonoBehaviour
     }
 
     /// <summary>
-    /// Appends every inspector component to the mode lists without clearing them, so calling it
-    /// twice registers each entry twice.
+    /// Appends every inspector component to the mode lists; an entry registered before is moved
+    /// to the end of its list rather than registered twice.
     /// </summary>
     public void Init()
     {
@@ -89,7 +89,11 @@ public class UpdateablesController : MonoBehaviour
         {
             for (int i = 0; i < this.updateableComponents.Length; i++)
             {
-                this.AddUpdateable(this.updateableComponents[i] as IUpdateable);
+                if (this.updateableComponents[i] != null && this.updateableComponents[i] is IUpdateable updateable)
+                {
+                    this.RemoveUpdateable(updateable);
+                    this.AddUpdateable(updateable);
+                }
             }
         }
     }

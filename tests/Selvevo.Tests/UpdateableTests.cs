@@ -94,6 +94,24 @@ namespace Selvevo.Tests
         }
 
         [Fact]
+        public void ControllerAwakeSkipsEmptyAndDestroyedSlots()
+        {
+            Vector3ProjectToPlaneLogic destroyed = AddLogic("destroyed", LogicUpdateMode.NormalUpdate);
+            Object.Destroy(destroyed);
+            RunFrames(1);
+            Vector3ProjectToPlaneLogic a = AddLogic("a", LogicUpdateMode.NormalUpdate);
+            this.runs.Clear();
+            this.gameObject.SetActive(false);
+            UpdateablesController controller = this.gameObject.AddComponent<UpdateablesController>();
+            controller.updateableComponents = new Component[] { null, destroyed, a };
+
+            this.gameObject.SetActive(true);
+            Assert.Equal(1, controller.NumNormalUpdateItems);
+            RunFrames(1);
+            Assert.Equal(new[] { "a" }, this.runs);
+        }
+
+        [Fact]
         public void ControllerRunsDelegatesAndStopsWithAnEmptyList()
         {
             Vector3ProjectToPlaneLogic logic = AddLogic("a", LogicUpdateMode.PhysicsUpdate);
