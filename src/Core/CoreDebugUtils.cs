@@ -30,15 +30,20 @@ namespace Selvevo.Core
         public static void DebugAction(bool logCondition, Action debugAction)
         {
             // The skip count is raised around debugAction, so logs issued inside the action look 2
-            // frames further up the stack. It is restored afterwards unless debugAction throws.
+            // frames further up the stack. It is restored afterwards even if debugAction throws.
             methodStackFrameSkip += kDefaultMethodStackFrameSkip;
 
-            if (logCondition)
+            try
             {
-                debugAction?.Invoke();
+                if (logCondition)
+                {
+                    debugAction?.Invoke();
+                }
             }
-
-            methodStackFrameSkip -= kDefaultMethodStackFrameSkip;
+            finally
+            {
+                methodStackFrameSkip -= kDefaultMethodStackFrameSkip;
+            }
         }
 
         [Conditional("AppLogDebug")]
