@@ -203,7 +203,8 @@ namespace UnityEngine
         /// </summary>
         internal static void Simulate(float deltaTime)
         {
-            Collider[] staticSolids = ActiveColliders().Where(c => !c.isTrigger && c.attachedRigidbody == null).ToArray();
+            Collider[] colliders = ActiveColliders().ToArray();
+            Collider[] staticSolids = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToArray();
 
             foreach (Rigidbody body in Application.s_GameObjects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()))
             {
@@ -222,7 +223,6 @@ namespace UnityEngine
                 }
             }
 
-            Collider[] colliders = ActiveColliders().ToArray();
             HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
 
             for (int i = 0; i < colliders.Length; i++)
