@@ -5,7 +5,7 @@ namespace Selvevo.Core
     /// <summary>
     /// Asset carrying a bool payload through EventData.
     /// </summary>
-    [CreateAssetMenu(fileName = "BoolGameEvent", menuName = "SeldaNo/Events/Game/BoolGameEvent")]
+    [CreateAssetMenu(fileName = "BoolGameEvent", menuName = AttribConst.kGameEventsMenuPath + "BoolGameEvent")]
     public class BoolGameEvent : GenericGameEvent<bool>
     {
 

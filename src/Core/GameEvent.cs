@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Selvevo.Core
 {
-    [CreateAssetMenu(fileName = "GameEvent", menuName = "SeldaNo/Events/Game/GameEvent")]
+    [CreateAssetMenu(fileName = "GameEvent", menuName = AttribConst.kGameEventsMenuPath + "GameEvent")]
     public class GameEvent : ScriptableObject
     {
         [System.NonSerialized]

@@ -46,7 +46,7 @@ namespace Selvevo.Core
     /// FloatObject class - data class that holds a 'float' value
     /// 
     /// </summary>
-    [CreateAssetMenu(fileName = "FloatObject", menuName = "SeldaNo/DataTypes/FloatObject")]
+    [CreateAssetMenu(fileName = "FloatObject", menuName = AttribConst.kDataTypesMenuPath + "FloatObject")]
     public class FloatObject : GenericPrimitiveObject<float>
     {
     }
@@ -102,7 +102,7 @@ namespace Selvevo.Core
     /// Vector3Object class - data class that holds a Unity 'Vector3' value
     /// 
     /// </summary>
-    [CreateAssetMenu(fileName = "Vector3Object", menuName = "SeldaNo/DataTypes/Vector3Object")]
+    [CreateAssetMenu(fileName = "Vector3Object", menuName = AttribConst.kDataTypesMenuPath + "Vector3Object")]
     public class Vector3Object : GenericPrimitiveObject<Vector3>
     {
     }

@@ -6,7 +6,7 @@ namespace Selvevo.Core
     /// <summary>
     /// Shared asset connecting pointer providers to consumers without direct references.
     /// </summary>
-    [CreateAssetMenu(fileName = "PointerEventsSource", menuName = "SeldaNo/Events/Input/PointerEventsSource")]
+    [CreateAssetMenu(fileName = "PointerEventsSource", menuName = AttribConst.kInputEventsMenuPath + "PointerEventsSource")]
     public sealed class PointerEventsSource : ScriptableObject
     {
         #region MonoBehaviour

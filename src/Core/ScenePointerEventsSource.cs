@@ -5,7 +5,7 @@ namespace Selvevo.Core
     /// <summary>
     /// Shared asset exposing one custom event per pointer phase, with hit data for scene raycasts.
     /// </summary>
-    [CreateAssetMenu(fileName = "ScenePointerEventsSource", menuName = "SeldaNo/Events/Input/ScenePointerEventsSource")]
+    [CreateAssetMenu(fileName = "ScenePointerEventsSource", menuName = AttribConst.kInputEventsMenuPath + "ScenePointerEventsSource")]
     public sealed class ScenePointerEventsSource : ScriptableObject
     {
         private ScenePointerEvent m_OnScenePointerDownEvent = new ScenePointerEvent();

@@ -5,7 +5,7 @@ namespace Selvevo.Core
     /// <summary>
     /// Asset that identifies an animation event: passed as the animation event's object param, it keys an AnimationGameEventInfo.
     /// </summary>
-    [CreateAssetMenu(fileName = "SignalObject", menuName = "SeldaNo/ObjectTags/SignalObject")]
+    [CreateAssetMenu(fileName = "SignalObject", menuName = AttribConst.kObjectTagsMenuPath + "SignalObject")]
     public class SignalObject : ScriptableObject
     {
     }
