@@ -12,7 +12,7 @@ namespace Selvevo.CharacterSystem
         Vector3 ForceDirection { get; set; }
 
         /// <summary>
-        /// Presumably the direction scaled by the amount.
+        /// The normalized direction scaled by the amount.
         /// </summary>
         Vector3 ForceVector { get; set; }
         void Apply();

@@ -20,7 +20,7 @@ namespace Selvevo.CharacterSystem
         bool IsLogicUpdateRunning { get; set; }
 
         /// <summary>
-        /// Automatically calls the update loop method in the specified mode. Use ALogicUpdateableLogic.AutoUpdateMode enum for more info about the update modes.
+        /// Automatically calls the update loop method in the specified mode. Use the LogicUpdateMode enum for more info about the update modes.
         /// </summary>
         LogicUpdateMode AutoUpdateMode { get; set; }
 

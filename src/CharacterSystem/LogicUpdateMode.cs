@@ -1,7 +1,7 @@
 namespace Selvevo.CharacterSystem
 {
     /// <summary>
-    /// Used to represent the different ways of updating ALogicUpdateable-derived types. Ex. Internally you can raise a IUpdatable.UpdateLogic() every FixedUpdate or Update, or even WaitForSeconds before raising it.
+    /// Used to represent the different ways of updating AUpdateableLogic-derived types. Ex. Internally you can raise a IUpdateable.UpdateLogic() every FixedUpdate or Update, or even WaitForSeconds before raising it.
     /// </summary>
     public enum LogicUpdateMode
     {
