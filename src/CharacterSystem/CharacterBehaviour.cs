@@ -65,7 +65,7 @@ namespace Selvevo.CharacterSystem
             }
 
             // optional custom gravity force application
-            if (gravityLogic != null && groundQueryLogic != null && gravityLogic != null)
+            if (gravityLogic != null && groundQueryLogic != null)
             {
                 // Gravity pulls against the current ground normal, so on a slope it presses into
                 // the surface instead of straight down; the normal is read lazily every time the

@@ -43,10 +43,8 @@ namespace Selvevo.CharacterSystem
             if (this.onTriggerEnter != null)
                 this.onTriggerEnter.Invoke();
 
-            // The null check already makes the ?. redundant; both only guard against an
-            // unserialized event.
             if (onTriggerEnterWithParam != null)
-                this.onTriggerEnterWithParam?.Invoke(otherCollider);
+                this.onTriggerEnterWithParam.Invoke(otherCollider);
         }
 
         public void RaiseExitEvents(Collider otherCollider)
